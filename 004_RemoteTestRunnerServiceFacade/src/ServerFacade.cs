@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using RemoteTestRunner.ServiceFacade.RTRService;
 using RemoteTestRunner.WCFService;
+using IRTRService = RemoteTestRunner.WCFService.IRTRService;
 
 namespace RemoteTestRunner.ServiceFacade
 {
