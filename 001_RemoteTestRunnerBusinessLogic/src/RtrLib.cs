@@ -445,7 +445,12 @@ namespace RemoteTestRunner.BusinessLogic
 
         public int AddTest(int projectId, string name)
         {
-            return 0;
+            DataAccess.GetProject(projectId);
+            var tests = DataAccess.GetTests();
+            var test = tests.Rows.Add(null, projectId, name, null, null,
+                                      Environment.UserName, DateTime.Now, Environment.UserName, DateTime.Now);
+            DataAccess.Save();
+            return (int)test["ID"];
         }
 
         public void DeleteTestResultHistoryItems(List<TestResultSummary> historyItemsToDelete)

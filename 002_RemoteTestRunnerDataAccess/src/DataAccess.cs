@@ -60,6 +60,7 @@ namespace RemoteTestRunner.DataAccess
             DataRow[] testRows = _dataSet.Test.Select("ID = " + testId.ToString());
             if (testRows.Length > 0) 
                 _dataSet.Test.RemoveTestRow((RTRDataSet.TestRow)testRows[0]);
+            Save();
         }
 
         public DataSet GetTestData()
