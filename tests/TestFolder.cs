@@ -18,6 +18,19 @@ namespace RemoteTestRunner.Tests
             Directory.CreateDirectory(Path);
             RtrSettings.DataPath = System.IO.Path.Combine(Path, "RTR.xml");
             RtrSettings.WorkingFolder = Path;
+            RtrSettings.MSTestPath = FromRoot("stubs", "MSTest");
+        }
+
+        /// <summary>
+        /// The diagnosis assembly, built in the same configuration as this one.
+        /// </summary>
+        public static string DiagnosisAssembly
+        {
+            get
+            {
+                var configuration = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name;
+                return FromRoot("003_RemoteTestRunner", "src", "bin", configuration, "net48", "RemoteTestRunner.RTRDiagnosisTests.dll");
+            }
         }
 
         public string Path { get; private set; }
@@ -40,6 +53,16 @@ namespace RemoteTestRunner.Tests
                 "tester", DateTime.Now, "tester", DateTime.Now);
             client.SaveTestData(data);
             return (int)test["ID"];
+        }
+
+        public static string FromRoot(params string[] parts)
+        {
+            var root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(System.IO.Path.Combine(root, "RemoteTestRunner.sln")))
+            {
+                root = System.IO.Path.GetDirectoryName(root.TrimEnd('/'));
+            }
+            return System.IO.Path.Combine(root, System.IO.Path.Combine(parts));
         }
 
         public void Dispose()
