@@ -26,11 +26,15 @@ namespace RemoteTestRunner.Tests
         /// </summary>
         public static string DiagnosisAssembly
         {
-            get
-            {
-                var configuration = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name;
-                return FromRoot("003_RemoteTestRunner", "src", "bin", configuration, "net48", "RemoteTestRunner.RTRDiagnosisTests.dll");
-            }
+            get { return FromRoot("003_RemoteTestRunner", "src", "bin", Configuration, "net48", "RemoteTestRunner.RTRDiagnosisTests.dll"); }
+        }
+
+        /// <summary>
+        /// The build configuration of this assembly, such as Debug.
+        /// </summary>
+        public static string Configuration
+        {
+            get { return new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.Name; }
         }
 
         public string Path { get; private set; }

@@ -28,7 +28,8 @@ namespace RemoteTestRunner.WCFService
 
         public DataTable GetTests()
         {
-            return _rtrLib.GetTests();
+            // A plain DataTable: the serializer rejects the typed RTRDataSet.TestDataTable.
+            return _rtrLib.GetTests().DefaultView.ToTable();
         }
 
         public TestInfo GetTestRow(int testId)
