@@ -6,22 +6,8 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 namespace RemoteTestRunner.Tests
 {
     [TestClass]
-    public class CatalogueTest
+    public class CatalogueTest : FolderTest
     {
-        private TestFolder _folder;
-
-        [TestInitialize]
-        public void UseOwnDataFile()
-        {
-            _folder = new TestFolder();
-        }
-
-        [TestCleanup]
-        public void RemoveDataFile()
-        {
-            _folder.Dispose();
-        }
-
         [TestMethod]
         public void SavedTestDataIsReadBackFromTheDataFile()
         {
@@ -83,7 +69,7 @@ namespace RemoteTestRunner.Tests
         [TestMethod]
         public void DataSourcesComeFromTheTestConfig()
         {
-            var configPath = Path.Combine(_folder.Path, "Tests.dll.config");
+            var configPath = Path.Combine(Folder.Path, "Tests.dll.config");
             File.WriteAllText(configPath,
                 "<configuration><configSections><section name='microsoft.visualstudio.testtools' type='x'/></configSections>" +
                 "<connectionStrings><add name='Conn' connectionString='Data Source=/data/rows.xml;Extended Properties=x' providerName='p'/></connectionStrings>" +
@@ -105,7 +91,7 @@ namespace RemoteTestRunner.Tests
         [TestMethod]
         public void MissingConfigFileGivesNoDataSources()
         {
-            Assert.AreEqual(0, TestFolder.Client().GetDataSources(Path.Combine(_folder.Path, "none.config")).Count);
+            Assert.AreEqual(0, TestFolder.Client().GetDataSources(Path.Combine(Folder.Path, "none.config")).Count);
         }
     }
 }

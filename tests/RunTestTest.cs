@@ -8,22 +8,8 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 namespace RemoteTestRunner.Tests
 {
     [TestClass]
-    public class RunTestTest
+    public class RunTestTest : FolderTest
     {
-        private TestFolder _folder;
-
-        [TestInitialize]
-        public void UseOwnDataFile()
-        {
-            _folder = new TestFolder();
-        }
-
-        [TestCleanup]
-        public void RemoveDataFile()
-        {
-            _folder.Dispose();
-        }
-
         [TestMethod]
         public void TestMethodsListsTheTestClassesAndTheirMethods()
         {
@@ -40,8 +26,8 @@ namespace RemoteTestRunner.Tests
         public void RunTestKeepsTheResultsAndFetchesTheDataSource()
         {
             // The diagnosis config, with one more data source whose DDTCB: base URI is fetched.
-            var source = Path.Combine(_folder.Path, "source.xls");
-            var fetched = Path.Combine(_folder.Path, "fetched.xls");
+            var source = Path.Combine(Folder.Path, "source.xls");
+            var fetched = Path.Combine(Folder.Path, "fetched.xls");
             File.WriteAllText(source, "rows");
             var config = XDocument.Load(TestFolder.DiagnosisAssembly + ".config");
             config.Root.Element("connectionStrings").Add(new XElement("add", new XAttribute("name", "Fetched"),
@@ -50,7 +36,7 @@ namespace RemoteTestRunner.Tests
                 new XAttribute("name", "FetchedSource"), new XAttribute("connectionString", "Fetched"), new XAttribute("dataTableName", "Sheet1")));
             config.Root.Add(new XElement("appSettings", new XElement("add",
                 new XAttribute("key", "DDTCB:Fetched"), new XAttribute("value", new Uri(source).AbsoluteUri))));
-            var configPath = Path.Combine(_folder.Path, "diagnosis.config");
+            var configPath = Path.Combine(Folder.Path, "diagnosis.config");
             config.Save(configPath);
             var testId = TestFolder.AddCatalogueEntry(TestFolder.DiagnosisAssembly, configPath);
 
@@ -58,7 +44,7 @@ namespace RemoteTestRunner.Tests
 
             Assert.IsFalse(string.IsNullOrEmpty(summary.TestRunId));
             var runFolder = Path.GetDirectoryName(summary.Path);
-            Assert.AreEqual(_folder.Path, Path.GetDirectoryName(runFolder));
+            Assert.AreEqual(Folder.Path, Path.GetDirectoryName(runFolder));
             Assert.AreEqual(0, Directory.GetDirectories(runFolder).Length);
             var kept = Directory.GetFiles(runFolder).Select(Path.GetFileName).ToList();
             Assert.IsTrue(kept.Remove(Path.GetFileName(summary.Path)));

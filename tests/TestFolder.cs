@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
 using RemoteTestRunner.BusinessLogic;
 using RemoteTestRunner.ServiceFacade;
 using RemoteTestRunner.WCFService;
@@ -10,7 +11,7 @@ namespace RemoteTestRunner.Tests
     /// <summary>
     /// A data file and working folder of the test's own, set through RtrSettings' setters.
     /// </summary>
-    internal sealed class TestFolder : IDisposable
+    public sealed class TestFolder : IDisposable
     {
         public TestFolder()
         {
@@ -72,6 +73,26 @@ namespace RemoteTestRunner.Tests
         public void Dispose()
         {
             Directory.Delete(Path, true);
+        }
+    }
+
+    /// <summary>
+    /// Gives each test of a class a TestFolder of its own.
+    /// </summary>
+    public abstract class FolderTest
+    {
+        protected TestFolder Folder { get; private set; }
+
+        [TestInitialize]
+        public void UseOwnDataFile()
+        {
+            Folder = new TestFolder();
+        }
+
+        [TestCleanup]
+        public void RemoveDataFile()
+        {
+            Folder.Dispose();
         }
     }
 }
