@@ -25,6 +25,7 @@ namespace RemoteTestRunner.Tests
             var context = new RowContext("Add", row.Rows.Add(2.0, 5.0));
 
             var methodHelper = classHelper.GetFunctionHelper(context);
+            Assert.AreEqual("2", methodHelper.FieldValue<string>("InputColumn"));
             methodHelper
                 .AddInput("InputColumn")
                 .AddInput("Absent")

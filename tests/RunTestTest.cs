@@ -86,6 +86,22 @@ namespace RemoteTestRunner.Tests
         }
 
         [TestMethod]
+        public void FailedRowWithoutStackTraceIsRead()
+        {
+            var path = Path.Combine(Folder.Path, "run.trx");
+            File.WriteAllText(path, "<TestRun id='r' name='n' xmlns='http://microsoft.com/schemas/VisualStudio/TeamTest/2006'><Times start='2026-01-01'/>" +
+                "<ResultSummary outcome='Failed'><Counters total='1' executed='1' passed='0' failed='1' timeout='0' inconclusive='0'/></ResultSummary>" +
+                "<TestDefinitions><UnitTest id='t'><TestMethod name='M' className='C'/></UnitTest></TestDefinitions><Results>" +
+                "<UnitTestResult testId='t' outcome='Failed' resultType='DataDrivenTest'><InnerResults><UnitTestResult outcome='Failed'>" +
+                "<Output><ErrorInfo><Message>Row failed</Message></ErrorInfo></Output></UnitTestResult></InnerResults></UnitTestResult></Results></TestRun>");
+
+            var row = TestFolder.Client().GetTestResult(path).TestResults.Single().DataDrivenResults.Single();
+
+            Assert.AreEqual("Row failed", row.Message);
+            Assert.AreEqual(string.Empty, row.StackTrace);
+        }
+
+        [TestMethod]
         public void PathsOutsideTheWorkingFolderAreRefused()
         {
             var outside = Path.Combine(Path.GetTempPath(), "elsewhere", "run.trx");

@@ -56,7 +56,7 @@ namespace RemoteTestRunner.BusinessLogic
             {
                 if (!testResultInfo.Passed)
                 {
-                    messageBody += testResultInfo.ToString() + " %0A%0A";
+                    messageBody += Uri.EscapeDataString(testResultInfo.ToString()) + " %0A%0A";
                 }
                 if (testResultInfo.DataDrivenResults != null)
                 {
@@ -64,7 +64,7 @@ namespace RemoteTestRunner.BusinessLogic
                     foreach (var dataDrivenResult in testResultInfo.DataDrivenResults)
                     {
                         itr++;
-                        if (!dataDrivenResult.Passed) messageBody += string.Format("     ==> [row: {0}]",itr) + dataDrivenResult.ToString() + " %0A%0A";
+                        if (!dataDrivenResult.Passed) messageBody += string.Format("     ==> [row: {0}]",itr) + Uri.EscapeDataString(dataDrivenResult.ToString()) + " %0A%0A";
                     }
                 }
             }
@@ -257,7 +257,8 @@ namespace RemoteTestRunner.BusinessLogic
                             if (outcome == "Failed")
                             {
                                 dataDrivenResult.Message=innerResult.SelectSingleNode("ns:Output/ns:ErrorInfo/ns:Message", manager).InnerText;
-                                dataDrivenResult.StackTrace=innerResult.SelectSingleNode("ns:Output/ns:ErrorInfo/ns:StackTrace", manager).InnerText;
+                                var stackTraceNode=innerResult.SelectSingleNode("ns:Output/ns:ErrorInfo/ns:StackTrace", manager);
+                                dataDrivenResult.StackTrace=stackTraceNode!=null?stackTraceNode.InnerText:string.Empty;
                             }
                             result.DataDrivenResults.Add(dataDrivenResult);
                         }
@@ -349,7 +350,10 @@ namespace RemoteTestRunner.BusinessLogic
                     {
                         if (!string.IsNullOrEmpty(dataSource.DataSourceBaseUri))
                         {
-                            DownloadFile(dataSource.DataSourceBaseUri, dataSource.DataSourcePath);
+                            if (!DownloadFile(dataSource.DataSourceBaseUri, dataSource.DataSourcePath))
+                            {
+                                throw new WebException("The data source: " + dataSource.DataSourceBaseUri + " could not be downloaded to: " + dataSource.DataSourcePath + ".");
+                            }
                         }
                     }
                 }
@@ -368,6 +372,7 @@ namespace RemoteTestRunner.BusinessLogic
             TestResultSummary testResultsSummary=null;
             if (process.WaitForExit(timeoutSeconds*1000))
             {
+                process.Dispose();
                 try
                 {
                     testResultsSummary = ParseTestResultsSummary(resultsPath);
@@ -387,6 +392,7 @@ namespace RemoteTestRunner.BusinessLogic
                 catch (Exception)
                 {
                 }
+                process.Dispose();
                 throw new TimeoutException("The tests have timed out during execution.  The tests were not completed.");
             }
             testResult.MultiAssertResults.ForEach(result => filesToSave.Add(result.FileName));

@@ -411,9 +411,8 @@ namespace RemoteTestRunner.UnitTesting
 
             if (typeof(T) == typeof(string))
             {
-                // A non-string value throws InvalidCastException here, which is not caught by
-                // FieldValueInternal.
-                return (T)columnValue;
+                // A non-string value, such as a number or date, is converted to its text.
+                return (T)(object)columnValue.ToString();
             }
 
             var returnType = typeof(T);
