@@ -26,7 +26,7 @@ namespace RemoteTestRunner.Tests
                 listener.Stop();
                 var hostFolder = Path.Combine(folder.Path, "host");
                 Directory.CreateDirectory(hostFolder);
-                foreach (var file in Directory.GetFiles(TestFolder.FromRoot("006_RemoteTestRunnerWCFService", "host", "bin", TestFolder.Configuration, "net48")))
+                foreach (var file in Directory.GetFiles(TestFolder.FromRoot("RemoteTestRunner.WCFService.Host", "bin", TestFolder.Configuration, "net48")))
                 {
                     File.Copy(file, Path.Combine(hostFolder, Path.GetFileName(file)));
                 }

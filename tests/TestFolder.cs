@@ -26,7 +26,7 @@ namespace RemoteTestRunner.Tests
         /// </summary>
         public static string DiagnosisAssembly
         {
-            get { return FromRoot("003_RemoteTestRunner", "src", "bin", Configuration, "net48", "RemoteTestRunner.RTRDiagnosisTests.dll"); }
+            get { return FromRoot("RemoteTestRunner.RTRDiagnosisTests", "bin", Configuration, "net48", "RemoteTestRunner.RTRDiagnosisTests.dll"); }
         }
 
         /// <summary>
