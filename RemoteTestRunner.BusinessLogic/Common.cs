@@ -145,25 +145,25 @@ namespace RemoteTestRunner.BusinessLogic
         }
         private static void UpdateSettingsForClickOnceUrlParameters()
         {
-            var c = GetQueryStringParameters();
-            if (c.Count > 0)
+            var parameters = GetQueryStringParameters();
+            if (parameters.Count > 0)
             {
-                bool r;
+                bool useRunnerService;
                 //Check for parameters in Url
 
-                if (bool.TryParse(c.Get("UseRunnerService"), out r))
+                if (bool.TryParse(parameters.Get("UseRunnerService"), out useRunnerService))
                 {
-                    UseRunnerService = r;
+                    UseRunnerService = useRunnerService;
                 }
 
-                if (!string.IsNullOrEmpty(c.Get("DataPath")))
+                if (!string.IsNullOrEmpty(parameters.Get("DataPath")))
                 {
-                    DataPath = c.Get("DataPath");
+                    DataPath = parameters.Get("DataPath");
                 }
 
-                if (!string.IsNullOrEmpty(c.Get("RunnerServiceUrl")))
+                if (!string.IsNullOrEmpty(parameters.Get("RunnerServiceUrl")))
                 {
-                    RunnerServiceUrl = c.Get("RunnerServiceUrl");
+                    RunnerServiceUrl = parameters.Get("RunnerServiceUrl");
                 }
             }
         }

@@ -12,7 +12,6 @@ using System.Web;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Xsl;
-using System.Xml.XPath;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using RemoteTestRunner.BusinessLogic.Properties;
 using RemoteTestRunner.DataAccess;
@@ -288,9 +287,9 @@ namespace RemoteTestRunner.BusinessLogic
             if (!File.Exists(testInfo.AssemblyPath))
                 return new List<TestClass>();
 
-            var test = Assembly.LoadFrom(testInfo.AssemblyPath);
+            var assembly = Assembly.LoadFrom(testInfo.AssemblyPath);
 
-            var tests = (from testClass in test.GetTypes()
+            var tests = (from testClass in assembly.GetTypes()
                               where testClass.GetCustomAttributes(typeof (TestClassAttribute), true).Length > 0
                               select
                                   new TestClass
@@ -506,8 +505,7 @@ namespace RemoteTestRunner.BusinessLogic
             var reportSourceFiles = new XElement("Files", testResult.MultiAssertResults.Select(f => new XElement("File", f.FileName)));
             var xmlDocument = new XmlDocument();
             xmlDocument.LoadXml(reportSourceFiles.ToString());
-            IXPathNavigable doc = xmlDocument;
-            transform.Transform(doc, writer);
+            transform.Transform(xmlDocument, writer);
             return stringWriter.ToString();
         }
 
@@ -515,9 +513,9 @@ namespace RemoteTestRunner.BusinessLogic
         {
             Assembly assembly = Assembly.GetExecutingAssembly();
             TextReader tr = new StreamReader(assembly.GetManifestResourceStream(resourceName));
-            string testCaseTemplate = tr.ReadToEnd();
+            string resourceText = tr.ReadToEnd();
             tr.Close();
-            return testCaseTemplate;
+            return resourceText;
         }
 
         private void CopyFiles(DirectoryInfo source, DirectoryInfo target)
@@ -537,18 +535,18 @@ namespace RemoteTestRunner.BusinessLogic
             }
         }
 
-        private bool DownloadFile(string requestUriString, string desinationPath)
+        private bool DownloadFile(string requestUriString, string destinationPath)
         {
-            bool flag = true;
+            bool downloaded = true;
             try
             {
-                new WebClient { UseDefaultCredentials = true }.DownloadFile(requestUriString, HttpUtility.UrlDecode(desinationPath));
+                new WebClient { UseDefaultCredentials = true }.DownloadFile(requestUriString, HttpUtility.UrlDecode(destinationPath));
             }
             catch
             {
-                flag = false;
+                downloaded = false;
             }
-            return flag;
+            return downloaded;
         }
 
         #endregion
