@@ -177,8 +177,8 @@ namespace RemoteTestRunner.UnitTesting
 
             // A missing column is marked failed but does not increase the failure count, so
             // Dispose will not throw for it, and its name is not checked for uniqueness.
-            var assertResult2 = new AssertResult("missing", actual.ToString(), columnName, message, true) { TestPassed = false };
-            Asserts.Add(assertResult2);
+            var missingAssertResult = new AssertResult("missing", actual.ToString(), columnName, message, true) { TestPassed = false };
+            Asserts.Add(missingAssertResult);
             return this;
         }
 
@@ -207,14 +207,14 @@ namespace RemoteTestRunner.UnitTesting
             catch (InvalidCastException ex)
             {
                 // Rewrapped to name both types, keeping the original as the inner exception.
-                var cx = new InvalidCastException(
+                var castException = new InvalidCastException(
                         "Cannot cast 'expected' type of " +
                         expected.GetType().Name + " to 'actual' type of " +
                         typeof(T).Name + ".", ex);
                 assertResult.TestPassed = false;
-                assertResult.ResultException = cx;
+                assertResult.ResultException = castException;
                 _failureCount++;
-                _testContext.WriteLine("Assert failed: " + cx.Message);
+                _testContext.WriteLine("Assert failed: " + castException.Message);
             }
             catch (Exception ex)
             {
@@ -259,8 +259,7 @@ namespace RemoteTestRunner.UnitTesting
         {
             // Throws if the column is absent; use the ref overload or ColumnExists to tolerate
             // missing columns.
-            var val = _testContext.DataRow[columnName];
-            return FieldValueInternal<T>(val);
+            return FieldValueInternal<T>(_testContext.DataRow[columnName]);
         }
 
         /// <summary>
@@ -317,19 +316,19 @@ namespace RemoteTestRunner.UnitTesting
                 return defaultIfNullOrEmpty;
             }
 
-            var temp = columnValue.ToString();
+            var text = columnValue.ToString();
             // Spaces are removed before parsing, so "Not Started" matches a member named
             // NotStarted.
-            temp = temp.Replace(" ", "");
+            text = text.Replace(" ", "");
 
-            if (string.IsNullOrEmpty(temp))
+            if (string.IsNullOrEmpty(text))
             {
                 return defaultIfNullOrEmpty;
             }
 
             // Throws ArgumentException for unknown names; whitespace-only input returns the
             // default instead.
-            return (T)Enum.Parse(typeof(T), temp, ignoreCase);
+            return (T)Enum.Parse(typeof(T), text, ignoreCase);
         }
 
         /// <summary>
@@ -353,13 +352,11 @@ namespace RemoteTestRunner.UnitTesting
             // falls back to parsing text.
             try
             {
-                var result = CastHelperInternal<T>(columnValue);
-                return result;
+                return CastHelperInternal<T>(columnValue);
             }
             catch (InvalidCastException)
             {
-                var result = ParseInternal<T>(columnValue);
-                return result;
+                return ParseInternal<T>(columnValue);
             }
         }
 
@@ -457,8 +454,7 @@ namespace RemoteTestRunner.UnitTesting
                 // failure rather than being compared.
                 if (_uniqueAsserts.ContainsKey(assertResult.AssertName))
                 {
-                    var ex = new ArgumentException("Assert names must be unique within a test method.", "assertResult");
-                    throw ex;
+                    throw new ArgumentException("Assert names must be unique within a test method.", "assertResult");
 
                 }
                 _uniqueAsserts.Add(assertResult.AssertName, null);
@@ -491,8 +487,7 @@ namespace RemoteTestRunner.UnitTesting
             // assert has run and been recorded.
             if (_failureCount > 0)
             {
-                var ex = new AssertFailedException(_failureCount + " assert(s) failed.");
-                throw ex;
+                throw new AssertFailedException(_failureCount + " assert(s) failed.");
             }
         }
 
